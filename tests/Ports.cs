@@ -1,0 +1,14 @@
+using System.Net;
+using System.Net.Sockets;
+
+static class Ports
+{
+    public static int Free()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+}
