@@ -16,7 +16,12 @@ static class LoopbackServer
             {
                 HttpListenerContext context;
                 try { context = listener.GetContext(); } catch (Exception) { return; }
-                using (context.Response) handle(context);
+                using (context.Response)
+                {
+                    // One request a connection: Mono's client fails now and then on a reused one.
+                    context.Response.KeepAlive = false;
+                    handle(context);
+                }
             }
         }) { IsBackground = true }.Start();
         return listener;

@@ -37,7 +37,7 @@ namespace comlib.web
         public string GetString()
         {
             var request = (HttpWebRequest)WebRequest.Create(Url);
-            request.CookieContainer = Context.Cookies ?? new CookieContainer();
+            request.CookieContainer = Context.Cookies;
             if (PostingData.Count > 0)
             {
                 string form = string.Join("&", PostingData.AllKeys.SelectMany(k => PostingData.GetValues(k),

@@ -18,12 +18,12 @@ namespace OBS
         {
             this.accessKey = accessKey;
             this.secretKey = secretKey;
-            this.endPoint = (endPoint ?? "").TrimEnd('/');
+            this.endPoint = endPoint.TrimEnd('/');
         }
 
         public static string Sign(string secretKey, string verb, string date, string resource)
         {
-            using (var hmac = new HMACSHA1(Encoding.UTF8.GetBytes(secretKey ?? "")))
+            using (var hmac = new HMACSHA1(Encoding.UTF8.GetBytes(secretKey)))
             {
                 return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(verb + "\n" + date + "\n" + resource)));
             }
