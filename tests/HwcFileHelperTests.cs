@@ -6,7 +6,7 @@ using Xunit;
 
 public class HwcFileHelperTests : IDisposable
 {
-    const string Ak = "test-ak", Sk = "test-sk", Bucket = "bucket";
+    const string Ak = "test-ak", Sk = "test-sk", Token = "test-token", Bucket = "bucket";
     readonly string dataFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
     readonly string endPoint;
     readonly HttpListener server;
@@ -16,7 +16,7 @@ public class HwcFileHelperTests : IDisposable
         Directory.CreateDirectory(Path.Combine(dataFolder, Bucket));
         int port = Ports.Free();
         endPoint = "http://127.0.0.1:" + port;
-        server = ObsServer.Program.Start(port, Ak, Sk, dataFolder);
+        server = ObsServer.Program.Start(port, Ak, Sk, dataFolder, Token);
     }
 
     public void Dispose()
@@ -28,7 +28,7 @@ public class HwcFileHelperTests : IDisposable
     [Fact]
     public void UploadStream_WithGivenAccount_StoresObjectAndReadsMetadata()
     {
-        var helper = new HwcFileHelper(Ak, Sk, endPoint);
+        var helper = new HwcFileHelper(Ak, Sk, endPoint, Token);
         var result = helper.UploadStream(Bucket, "docs/a.txt", new MemoryStream(new byte[] { 1, 2, 3 }));
         Assert.True(result.IsSuccess);
         Assert.False(string.IsNullOrEmpty(result.request_id));
@@ -44,14 +44,14 @@ public class HwcFileHelperTests : IDisposable
     [Fact]
     public void ResetHwcSetting_SendsLaterCallsToNewAccount()
     {
-        var helper = new HwcFileHelper(Ak, "wrong-sk", endPoint);
+        var helper = new HwcFileHelper(Ak, "wrong-sk", endPoint, Token);
         var refused = helper.UploadStream(Bucket, "a.txt", new MemoryStream(new byte[] { 1 }));
         Assert.False(refused.IsSuccess);
         Assert.StartsWith("上传异常:403", refused.Messages[0]);
         Assert.StartsWith("request_id:", refused.Messages[1]);
         Assert.True(refused.Messages[1].Length > "request_id:".Length);
 
-        helper.ResetHwcSetting(Ak, Sk, endPoint, "");
+        helper.ResetHwcSetting(Ak, Sk, endPoint, Token);
         Assert.True(helper.UploadStream(Bucket, "a.txt", new MemoryStream(new byte[] { 1 })).IsSuccess);
         // Empty or missing values fall back to HwcSetting, which now holds the new account.
         Assert.True(new HwcFileHelper().GetObjMetaData(Bucket, "a.txt").IsSuccess);
@@ -61,7 +61,7 @@ public class HwcFileHelperTests : IDisposable
     [Fact]
     public void UploadFile_DownloadObj_DeleteObj_RoundTrip()
     {
-        var helper = new HwcFileHelper(Ak, Sk, endPoint);
+        var helper = new HwcFileHelper(Ak, Sk, endPoint, Token);
         string source = Path.Combine(dataFolder, "source.bin"), copy = Path.Combine(dataFolder, "copy.bin");
         var bytes = new byte[70000];
         new Random(1).NextBytes(bytes);

@@ -3,13 +3,13 @@ using System.IO;
 using BellatroPublicLib.Models;
 using CyleVia;
 
-// Usage: CyleViaExample.exe <endpoint> <accessKey> <secretKey> <bucket> <file>
+// Usage: CyleViaExample.exe <endpoint> <accessKey> <secretKey> <bucket> <file> [securityToken]
 // Uploads the file, reads its metadata, downloads it beside it as <file>.download, deletes it.
 class Program
 {
     static void Main(string[] args)
     {
-        var helper = new HwcFileHelper(args[1], args[2], args[0]);
+        var helper = new HwcFileHelper(args[1], args[2], args[0], args.Length > 5 ? args[5] : null);
         string objectName = Path.GetFileName(args[4]);
         Print("UploadFile", helper.UploadFile(args[3], objectName, args[4]));
         Print("GetObjMetaData", helper.GetObjMetaData(args[3], objectName));

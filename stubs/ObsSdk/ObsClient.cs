@@ -1,6 +1,7 @@
 // Stand-in for the Huawei OBS .NET SDK (not served by any registry here): only the members that
 // HwcFileHelper calls. Real HTTP, path style (endpoint/bucket/key), each request signed with
-// "Authorization: OBS <accessKey>:<base64 HMAC-SHA1 of verb, Date and /bucket/key>".
+// "Authorization: OBS <accessKey>:<base64 HMAC-SHA1 of verb, Date and /bucket/key>", and a temporary
+// account's security token, when given, in "x-obs-security-token".
 using System;
 using System.IO;
 using System.Net;
@@ -12,12 +13,13 @@ namespace OBS
 {
     public class ObsClient
     {
-        private readonly string accessKey, secretKey, endPoint;
+        private readonly string accessKey, secretKey, securityToken, endPoint;
 
-        public ObsClient(string accessKey, string secretKey, string endPoint)
+        public ObsClient(string accessKey, string secretKey, string securityToken, string endPoint)
         {
             this.accessKey = accessKey;
             this.secretKey = secretKey;
+            this.securityToken = securityToken;
             this.endPoint = endPoint.TrimEnd('/');
         }
 
@@ -67,6 +69,7 @@ namespace OBS
                 request.Method = verb;
                 request.Date = DateTime.UtcNow;
                 request.Headers["Authorization"] = "OBS " + accessKey + ":" + Sign(secretKey, verb, request.Headers["Date"], resource);
+                if (!string.IsNullOrEmpty(securityToken)) request.Headers["x-obs-security-token"] = securityToken;
                 if (input != null)
                 {
                     using (var body = request.GetRequestStream())
